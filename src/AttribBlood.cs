@@ -1,0 +1,7 @@
+public class AttribBlood : Attrib
+{
+    public AttribBlood()
+    {
+
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+
+public class CsvNickNameCN : CsvFile
+{
+    public int id;
+    public string name;
+
+    public static CsvNickNameCN GetCsvData(int id)
+    {
+        if (CsvFileMgr.mNickNameCNs.ContainsKey(id))
+        {
+            return CsvFileMgr.mNickNameCNs[id];
+        }
+        return null;
+    }
+
+    private static List<string> mAllNames;
+    public static List<string> GetAllName()
+    {
+        if (mAllNames == null)
+        {
+            mAllNames = new List<string>();
+            foreach (var item in CsvFileMgr.mNickNameCNs)
+            {
+                mAllNames.Add(item.Value.name);
+            }
+        }
+        List<string> result = new List<string>();
+        result.AddRange(mAllNames);
+        return Shuffle(result);
+    }
+
+    public static List<string> Shuffle(List<string> list)
+    {
+        int rseed = DateTime.Now.ToString().GetHashCode();
+        System.Random rms = new System.Random(rseed);
+
+        int length = list.Count;
+        for (int i = 0; i < length; i++)
+        {
+            int rindx = rms.Next(0, length);
+            string temp = list[rindx];
+            list[rindx] = list[i];
+            list[i] = temp;
+        }
+        return list;
+    }
+}

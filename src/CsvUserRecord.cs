@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CsvUserRecord : CsvFile
+{
+    public string player_prefab;
+}

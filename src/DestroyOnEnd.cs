@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DestroyOnEnd : MonoBehaviour 
+{
+	public DestroyOnEnd()
+    {
+
+    }
+
+    public void OnDestroyAnimation()
+    {
+        Destroy(this.gameObject);
+    }
+}

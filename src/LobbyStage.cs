@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LobbyStage : MonoBehaviour {
+	// Use this for initialization
+	void Awake () {
+	
+	}
+}

@@ -1,0 +1,8 @@
+public class ShopWndBiz : WindowBiz
+{
+    public string mStopCo;
+    public ShopWndBiz(string stopCo)
+    {
+        mStopCo = stopCo;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TrailSortingOrder : MonoBehaviour
+{
+    void Start()
+    {
+        GetComponent<TrailRenderer>().sortingLayerName = "actor";
+    }
+}

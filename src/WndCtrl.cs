@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public abstract class WndCtrl : MonoBehaviour
+{
+    public abstract void OnWndOpen();
+    public abstract void OnWndClose();
+}

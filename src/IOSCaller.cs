@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 
 public class IOSCaller : Singleton<IOSCaller>
 {
@@ -13,6 +14,19 @@ public class IOSCaller : Singleton<IOSCaller>
 
 	private Action mSuccAction;
 
+    [DllImport("__Internal")]
+    private static extern void _Share(string content, string imgPath, string url);
+    [DllImport("__Internal")]
+    private static extern void _InitIAP(string productIdsStr);
+    [DllImport("__Internal")]
+    private static extern void _Buy(string productId);
+    [DllImport("__Internal")]
+    private static extern void _ExchangePurchaseSucc(string arg);
+    [DllImport("__Internal")]
+    private static extern void _QuitGame();
+    [DllImport("__Internal")]
+    private static extern void _Restore();
+
     public void Init()
     {
         if (Game.InIOSRuntimeOnly())
@@ -20,29 +34,35 @@ public class IOSCaller : Singleton<IOSCaller>
     }
     public void Share(string content, string imgPath, string url)
     {
-
+        if (Game.InIOSRuntimeOnly())
+            _Share(content, imgPath, url);
     }
     public void InitIAP(string productIdsStr)
     {
-
+        if (Game.InIOSRuntimeOnly())
+            _InitIAP(productIdsStr);
     }
     public void Buy(string productId)
     {
-
+        if (Game.InIOSRuntimeOnly())
+            _Buy(productId);
     }
     public void ExchangePurchaseSucc(string arg)
     {
-
+        if (Game.InIOSRuntimeOnly())
+            _ExchangePurchaseSucc(arg);
     }
 
 	public void QuitGame()
 	{
-		
+		if (Game.InIOSRuntimeOnly())
+			_QuitGame();
 	}
 
     public void Restore()
     {
-        
+        if (Game.InIOSRuntimeOnly())
+            _Restore();
     }
 
     #region GameCenter

@@ -341,27 +341,27 @@ public class PlatformCaller : Singleton<PlatformCaller>
 
     private void HandleOnAdLoaded(object sender, EventArgs args)
     {
-        print("AdBanner=== HandleAdLoaded event received");
+        Debug.Log("AdBanner=== HandleAdLoaded event received");
     }
 
     private void HandleOnAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
-        print("AdBanner=== HandleFailedToReceiveAd event received with message: " + args.Message);
+        Debug.Log("AdBanner=== HandleFailedToReceiveAd event received with message: " + args.Message);
     }
 
     private void HandleOnAdOpened(object sender, EventArgs args)
     {
-        print("AdBanner=== HandleAdOpened event received");
+        Debug.Log("AdBanner=== HandleAdOpened event received");
     }
 
     void HandleOnAdClosed(object sender, EventArgs args)
     {
-        print("AdBanner=== HandleAdClosed event received");
+        Debug.Log("AdBanner=== HandleAdClosed event received");
     }
 
     private void HandleOnAdLeftApplication(object sender, EventArgs args)
     {
-        print("AdBanner=== HandleAdLeftApplication event received");
+        Debug.Log("AdBanner=== HandleAdLeftApplication event received");
     }
 
     #endregion

@@ -208,7 +208,7 @@ public class UIWindowMgr
     /// <param name="content">窗口内容</param>
     /// <param name="onConfirm">点击确认回调</param>
     /// <param name="onCancel">点击取消回调</param>
-    public static void OpenConfirmCancelWnd(ConfirmCancelWndType type, string title, string content, System.Action onConfirm, System.Action onCancel)
+    public static void OpenConfirmCancelWnd(ConfirmCancelWndType type, string title, string content, System.Action onConfirm = null, System.Action onCancel = null)
     {
         ConfirmCancelWndBiz wndBiz = new ConfirmCancelWndBiz(type, title, content, onConfirm, onCancel);
         OpenWnd<ConfirmCancelWnd>(wndBiz);

@@ -1,0 +1,6 @@
+public enum ActorAbility
+{
+    Normal,
+    Medium,
+    Strong,
+}

@@ -1,0 +1,7 @@
+public enum ClientLogType
+{
+    Trace,
+    Warning,
+    Error,
+    Exception,
+}

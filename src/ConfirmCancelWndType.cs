@@ -1,0 +1,6 @@
+public enum ConfirmCancelWndType
+{
+    OnlyConfirm,
+    OnlyCancel,
+    Both,
+}

@@ -1,0 +1,5 @@
+public enum CtrlActor
+{
+    Sword,
+    Item,
+}

@@ -1,0 +1,5 @@
+public enum EventMgrEventType
+{
+    EVENT_VIDEO_AD_CLOSE,
+    EVENT_INSTL_AD_CLOSE,
+}

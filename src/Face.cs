@@ -1,0 +1,5 @@
+public enum Face
+{
+    Left,
+    Right,
+}

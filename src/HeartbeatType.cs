@@ -1,0 +1,5 @@
+public enum HeartbeatType
+{
+    UserRecord,
+    Tactics,
+}

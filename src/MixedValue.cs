@@ -1,0 +1,6 @@
+/// <summary>
+/// Parameter passed along with an EventMgr event.
+/// </summary>
+public class MixedValue
+{
+}

@@ -1,0 +1,4 @@
+public class Url
+{
+    public const string th_wx = "YOUR_TH_WX_URL";
+}

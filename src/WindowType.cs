@@ -1,0 +1,6 @@
+public enum WindowType
+{
+    Normal,
+    PopUp,
+    Model,
+}

@@ -101,7 +101,7 @@ public class ME : Singleton<ME>, IDrivedAction {
             if((DateTime.Now - mLastBuyTime).TotalSeconds >= mShopRankRefreshSec)
             {
                 //刷新ShopRank
-                mLastBuyTime = DateTime.Now;
+                LastBuyTime = DateTime.Now;
                 int oldRank = mItemShopRank.Val;
                 mItemShopRank.Val = Mathf.CeilToInt(mItemShopRank.Val / 2f);
                 int newRank = mItemShopRank.Val;

@@ -94,7 +94,7 @@ public class ActorGameObject : MonoBehaviour
         Vector3 offset = byLocalPosition;
         mCacheTrans.localPosition += offset;
 
-        mRig2d.MovePosition(mCacheTrans.localPosition);
+        mRig2d.MovePosition(mCacheTrans.position);
     }
 
     public void LocalRotateTo(Vector3 toLocalEulerAngles)

@@ -37,7 +37,7 @@ public class CsvGeneral : CsvFile
         if (csv != null)
         {
             float value;
-            if (float.TryParse(csv.content, out value))
+            if (float.TryParse(csv.content, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
             {
                 return value;
             }

@@ -202,7 +202,7 @@ public class ME : Singleton<ME>, IDrivedAction {
             return;
         }
         CsvPackage csvData = CsvPackage.GetCsvData(mShopPackageId.Val);
-        if(avaliableProduct.IndexOf(csvData.ProductId) == -1)
+        if(csvData == null || avaliableProduct.IndexOf(csvData.ProductId) == -1)
         {
             //not in avaliableProduct, clear package
             mShopPackageId.Val = 0;

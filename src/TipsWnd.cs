@@ -10,16 +10,16 @@ public class TipsWnd : WindowBase
     public TipItemCtrl tipItemPrefab;
     List<TipItemCtrl> itemsInWork = new List<TipItemCtrl>();
 
-    Vector3 START_POS = Vector3.zero;
-    Vector3 END_POS = new Vector3(0, 200, 0);
+    Vector3 START_POS;
+    Vector3 END_POS;
 
     public override void OnWndOpen(WindowBiz biz)
     {
 
         // The default points are window-local offsets, 200 units apart vertically, turned into
         // world positions through this transform.
-        START_POS = this.transform.TransformPoint(START_POS);
-        END_POS = this.transform.TransformPoint(END_POS);
+        START_POS = this.transform.TransformPoint(Vector3.zero);
+        END_POS = this.transform.TransformPoint(new Vector3(0, 200, 0));
 
         base.OnWndOpen(biz);
         TipsWndBiz castedBiz = biz as TipsWndBiz;

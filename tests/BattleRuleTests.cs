@@ -186,12 +186,51 @@ public class BattleRuleTests
     {
         UIWindowMgr.ShowTips("well done");
         Assert.True(UIWindowMgr.IsWndOpen<TipsWnd>());
-        Transform tip = GameObject.Find("TipsWnd").GetComponentInChildren<TipItemCtrl>().transform;
+        Transform wnd = GameObject.Find("TipsWnd").transform;
+        Transform tip = wnd.GetComponentInChildren<TipItemCtrl>().transform;
         float startY = tip.position.y;
         Run("wait 0.3");
         Assert.Contains("well done", Run("show"));
         Assert.True(tip.position.y > startY);
         Run("wait 1");
         Assert.False(UIWindowMgr.IsWndOpen<TipsWnd>());
+
+        // On a canvas the window is not at the origin: each reopening starts at its own place.
+        wnd.position = new Vector3(0, 100, 0);
+        for (int i = 0; i < 2; i++)
+        {
+            UIWindowMgr.ShowTips("again");
+            Assert.Equal(100f, wnd.GetComponentInChildren<TipItemCtrl>().movePosition.startPosition.y);
+            Run("wait 1.1");
+        }
+        wnd.position = Vector3.zero;
+    }
+
+    [Fact]
+    public void Move_AnAttachedSwordMovesFromItsPlaceUnderItsParent()
+    {
+        CombatMgr combat = NewBattle();
+        ActorSword me = combat.mActorSword, bot = Bot(combat);
+        me.LocalMoveTo(new Vector2(3, 2));
+        me.AddChild(bot);
+        bot.LocalMoveTo(new Vector2(1, 0));
+        bot.LocalMoveBy(new Vector2(0, 1));
+        Assert.Equal(new Vector2(1, 1), bot.GetLocalPosition());
+        ToLobby();
+    }
+
+    [Fact]
+    public void Settings_ReadDecimalPointsOnACommaLocaleToo()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(0.1f, CsvGeneral.GetFloat(GeneralKey.CodeMoveTime));
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
     }
 }

@@ -144,6 +144,11 @@ public class RecordRuleTests
         Me.RefreshPackage(new List<string> { "com.soul.ink1" });
         Assert.Equal(0, Me.mShopPackageId.Val);
         AssertSoon(Me.PackageRefreshTime, 100);
+
+        Shop(3, 99, Game.mFromDate, DateTime.Now.AddHours(1));
+        Me.RefreshPackage(onSale);
+        Assert.Equal(0, Me.mShopPackageId.Val);
+        AssertSoon(Me.PackageRefreshTime, 100);
         Shop(0, 1, Game.mFromDate, DateTime.Now.AddHours(1));
     }
 

@@ -31,6 +31,8 @@ public class AttribExp : Attrib
                 {
                     mOnLevelUp(mLevel);
                 }
+                // What is left may fill the new level too.
+                Add(0);
             }
             else
             {

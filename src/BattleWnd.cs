@@ -73,6 +73,7 @@ public class BattleWnd : WindowBase
         foreach (var kv in mActorDict)
         {
             kv.Value.UnInit();
+            kv.Key.mActionLevelUp -= this.OnLevelUp;
         }
         mActorDict.Clear();
 

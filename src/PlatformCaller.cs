@@ -139,6 +139,8 @@ public class PlatformCaller : Singleton<PlatformCaller>
         Together.TGSDK.AdShowFailedCallback = (msg) =>
         {
             Log("AdShowFailedCallback : " + msg);
+            mIsInInstlShow = false;
+            mIsInVideoShow = false;
         };
 
         Together.TGSDK.AdCompleteCallback = (msg) =>
@@ -309,6 +311,7 @@ public class PlatformCaller : Singleton<PlatformCaller>
     {
         if (Game.InAndroidRuntimeOnly() || Game.InIOSRuntimeOnly())
         {
+            CloseBanner();
             bannerView = new BannerView(ADMOB_BANNER_ID, AdSize.Banner, AdPosition.Bottom);
 
             // Called when an ad request has successfully loaded.
@@ -334,6 +337,7 @@ public class PlatformCaller : Singleton<PlatformCaller>
         if (bannerView != null)
         {
             bannerView.Destroy();
+            bannerView = null;
         }
     }
 

@@ -39,6 +39,10 @@ public class PressCtrl : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, 
 
     public void OnPointerExit(PointerEventData eventData)
     {
+        if (!mIsDown)
+        {
+            return;
+        }
         mIsDown = false;
         if (mOnPointerUp != null)
         {

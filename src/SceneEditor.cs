@@ -49,7 +49,7 @@ public class SceneEditor : MonoBehaviour
             mXMin = leftTrans.localPosition.x + mBoundLeft.size.x / 2.0f * leftTrans.localScale.x + 1.3f;
             mXMax = rightTrans.localPosition.x - mBoundRight.size.x / 2.0f * rightTrans.localScale.x - 1.3f;
             mYMin = bottomTrans.localPosition.y + mBoundBottom.size.x / 2.0f * bottomTrans.localScale.x + 1.3f;
-            mYMax = topTrans.localPosition.y - mBoundTop.size.x / 2.0f * bottomTrans.localScale.x - 1.3f;
+            mYMax = topTrans.localPosition.y - mBoundTop.size.x / 2.0f * topTrans.localScale.x - 1.3f;
         }
 
         mCamera = Camera.main;

@@ -37,6 +37,8 @@ public class WindowBase : MonoBehaviour
         this.wndBgCtrl = this.transform.GetComponentInChildren<WndBgCtrl>();
         if (this.wndBgCtrl != null)
         {
+            // An open window may be opened again: the handler is added once.
+            this.wndBgCtrl.onBackgroundClick -= OnBackgroundClick;
             this.wndBgCtrl.onBackgroundClick += OnBackgroundClick;
         }
     }

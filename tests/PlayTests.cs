@@ -51,10 +51,10 @@ static class Arena
     }
 }
 
-public class LobbyJobTests
+public class LobbyTests
 {
     [Fact]
-    public void Job1_FirstRunSetsDefaultsAndALaterRunKeepsThem()
+    public void FirstRunSetsDefaultsAndALaterRunKeepsThem()
     {
         using var run = new PlayerRun();
         string first = run.Play("show\nclick GuideWnd/close\nclick GameLobbyWnd/setting\nshow\nclick SettingWnd/close\n" +
@@ -80,7 +80,7 @@ public class LobbyJobTests
     }
 
     [Fact]
-    public void Job2_LobbySkinsNeedBestKillsAndAnEmptyNameIsRefused()
+    public void LobbySkinsNeedBestKillsAndAnEmptyNameIsRefused()
     {
         using var run = new PlayerRun();
         run.Start();
@@ -102,7 +102,7 @@ public class LobbyJobTests
     }
 
     [Fact]
-    public void Job8_SettingsCycleSoundTurnHandleAndChangeLanguage()
+    public void SettingsCycleSoundTurnHandleAndChangeLanguage()
     {
         using var run = new PlayerRun();
         string screen = run.Play("click GuideWnd/close\nclick GameLobbyWnd/setting\nclick SettingWnd/sound\nshow\n" +
@@ -120,7 +120,7 @@ public class LobbyJobTests
     }
 
     [Fact]
-    public void Job13_SettingsAndNameSurviveARestartInTheEncryptedRecord()
+    public void SettingsAndNameSurviveARestartInTheEncryptedRecord()
     {
         using var run = new PlayerRun();
         run.Play("click GuideWnd/close\nclick GameLobbyWnd/setting\nclick SettingWnd/sound\nclick SettingWnd/handle\n" +
@@ -137,10 +137,10 @@ public class LobbyJobTests
     }
 }
 
-public class BattleJobTests
+public class BattleTests
 {
     [Fact]
-    public void Job3_StartFillsTheArenaAndTheHandleSteersAndTheButtonBoosts()
+    public void StartFillsTheArenaAndTheHandleSteersAndTheButtonBoosts()
     {
         using var run = new PlayerRun();
         string screen = run.Play(Arena.START + "\nshow\ndrag BattleWnd/handle 0 60\nwait 1\nshow\n" +
@@ -163,7 +163,7 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void Job4_ABoostingSwordKillsAndTheBestKillsAreKept()
+    public void ABoostingSwordKillsAndTheBestKillsAreKept()
     {
         using var run = new PlayerRun();
         run.Start();
@@ -178,7 +178,7 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void Job5_EnergyLevelsTheSwordUpWithTips()
+    public void EnergyLevelsTheSwordUpWithTips()
     {
         using var run = new PlayerRun();
         run.Start();
@@ -197,7 +197,7 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void Job7_SettingsInBattleAndQuitToTheLobby()
+    public void SettingsInBattleAndQuitToTheLobby()
     {
         using var run = new PlayerRun();
         string screen = run.Play(Arena.START + "\nclick BattleWnd/setting\nclick SettingWnd/handle\nshow\nclick SettingWnd/close\n" +
@@ -213,10 +213,10 @@ public class BattleJobTests
     }
 }
 
-public class DeathJobTests
+public class DeathTests
 {
     [Fact]
-    public void Job6_BotsRespawnAndThePlayerIsOfferedARevive()
+    public void BotsRespawnAndThePlayerIsOfferedARevive()
     {
         using var run = new PlayerRun();
         run.Start();
@@ -257,7 +257,7 @@ public class DeathJobTests
     }
 
     [Fact]
-    public void Job6_OnLinuxTheVideoReviveIsAtOnce()
+    public void OnLinuxTheVideoReviveIsAtOnce()
     {
         using var run = new PlayerRun("LinuxPlayer");
         run.Start();
@@ -271,7 +271,7 @@ public class DeathJobTests
     }
 
     [Fact]
-    public void Job12_InterstitialsGiveInkAtStartAndInTheReviveWindowWithABanner()
+    public void InterstitialsGiveInkAtStartAndInTheReviveWindowWithABanner()
     {
         using var run = new PlayerRun();
         run.Start();
@@ -289,10 +289,10 @@ public class DeathJobTests
     }
 }
 
-public class ServiceJobTests
+public class ServiceTests
 {
     [Fact]
-    public void Job9_ShopShowsItsOffersAndTheStoreAnswersUnpaid()
+    public void ShopShowsItsOffersAndTheStoreAnswersUnpaid()
     {
         using var run = new PlayerRun();
         run.Start();
@@ -316,7 +316,7 @@ public class ServiceJobTests
     }
 
     [Fact]
-    public void Job9_OnLinuxTheShopWaitsForPurchasing()
+    public void OnLinuxTheShopWaitsForPurchasing()
     {
         using var run = new PlayerRun("LinuxPlayer");
         string screen = run.Play("click GuideWnd/close\nclick GameLobbyWnd/add_ink\nwait 5\nshow");
@@ -326,7 +326,7 @@ public class ServiceJobTests
     }
 
     [Fact]
-    public void Job10_ShareGoesToThePluginAndTheBoardIsPrinted()
+    public void ShareGoesToThePluginAndTheBoardIsPrinted()
     {
         using var run = new PlayerRun();
         string screen = run.Play("click GuideWnd/close\nclick GameLobbyWnd/share\nclick GameLobbyWnd/restore\nclick GameLobbyWnd/rank");
@@ -338,7 +338,7 @@ public class ServiceJobTests
     }
 
     [Fact]
-    public void Job10_OnLinuxShareAndRestoreAreComingAndTheBoardIsUnsupported()
+    public void OnLinuxShareAndRestoreAreComingAndTheBoardIsUnsupported()
     {
         using var run = new PlayerRun("LinuxPlayer");
         string screen = run.Play("click GuideWnd/close\nclick GameLobbyWnd/share\nshow\nclick ConfirmCancelWnd/confirm\n" +
@@ -352,7 +352,7 @@ public class ServiceJobTests
     }
 
     [Fact]
-    public void Job11_SignedInBestKillsAreReportedAndKeptOverTheEmptyBoard()
+    public void SignedInBestKillsAreReportedAndKeptOverTheEmptyBoard()
     {
         using var run = new PlayerRun();
         run.Start();
@@ -368,7 +368,7 @@ public class ServiceJobTests
     }
 
     [Fact]
-    public void Job11_OnLinuxBestKillsUseTheLocalProfile()
+    public void OnLinuxBestKillsUseTheLocalProfile()
     {
         using var run = new PlayerRun("LinuxPlayer");
         run.Start();

@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class ActionSwordMove : ActionBase {
     private Vector2 mDirection;
-    float MOVE_TIME;
+    float mMoveTime;
     private float mTimer;
 
     public ActionSwordMove(Vector2 direction)
     {
-        MOVE_TIME = CsvGeneral.GetFloat(GeneralKey.CodeMoveTime);
+        mMoveTime = CsvGeneral.GetFloat(GeneralKey.CodeMoveTime);
 
         mDirection = direction;
         mTimer = 0;
@@ -62,7 +62,7 @@ public class ActionSwordMove : ActionBase {
         }
 
         mTimer += elapseSec;
-        if (mTimer >= MOVE_TIME)
+        if (mTimer >= mMoveTime)
         {
             IsEnd = true;
             return;

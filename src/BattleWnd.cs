@@ -179,10 +179,10 @@ public class BattleWnd : WindowBase
             this.mBtnSpeedUp.SetInteratable(false);
         }
 
-        RankPlayer csv = actor != null ? Singleton<CombatMgr>.instance.GetRankPlayer(actor.mBindBattleActor.id) : null;
-        if (csv != null)
+        RankPlayer rankPlayer = actor != null ? Singleton<CombatMgr>.instance.GetRankPlayer(actor.mBindBattleActor.id) : null;
+        if (rankPlayer != null)
         {
-            this.mImgNumCtrl.SetNum(csv.mScore);
+            this.mImgNumCtrl.SetNum(rankPlayer.mScore);
         }
 
         if (Singleton<CombatMgr>.instance.mDropList != null)

@@ -251,21 +251,21 @@ public class CombatMgr : Singleton<CombatMgr>, IDrivedAction
     {
         for (int i = 0; i < mActorSwords.Count; ++i)
         {
-            ActorSword mSword = mActorSwords[i];
+            ActorSword sword = mActorSwords[i];
             // The entry is created even for dead or invulnerable swords, so later lookups by
-            // mSword always find it.
-            if(!mLastCollideDict.ContainsKey(mSword))
+            // sword always find it.
+            if(!mLastCollideDict.ContainsKey(sword))
             {
-                mLastCollideDict.Add(mSword, new List<ActorSword>());
+                mLastCollideDict.Add(sword, new List<ActorSword>());
             }
-            if (!mSword.IsAlive || mSword.IsUnBeatable())
+            if (!sword.IsAlive || sword.IsUnBeatable())
             {
                 continue;
             }
             for (int j = i + 1; j < mActorSwords.Count; ++j)
             {
-                // mSword is re-checked on every pass of the inner loop.
-                if (!mSword.IsAlive)
+                // The sword is re-checked on every pass of the inner loop.
+                if (!sword.IsAlive)
                 {
                     break;
                 }
@@ -274,40 +274,40 @@ public class CombatMgr : Singleton<CombatMgr>, IDrivedAction
                 {
                     continue;
                 }
-                if (other.mTeamId == mSword.mTeamId)
+                if (other.mTeamId == sword.mTeamId)
                 {
                     continue;
                 }
 
-                if (mSword.IsTouching(other))
+                if (sword.IsTouching(other))
                 {
                     // Example: if A is boosting and B is not, A records a kill, B dies with A's
                     // name, and A goes on to be tested against later swords.
-                    if (mSword.mSpeedUp.IsInSpeedUp() && !other.mSpeedUp.IsInSpeedUp())
+                    if (sword.mSpeedUp.IsInSpeedUp() && !other.mSpeedUp.IsInSpeedUp())
                     {
-                        mSword.Kill();
-                        other.Die(mSword.mName);
+                        sword.Kill();
+                        other.Die(sword.mName);
                     }
-                    else if (!mSword.mSpeedUp.IsInSpeedUp() && other.mSpeedUp.IsInSpeedUp())
+                    else if (!sword.mSpeedUp.IsInSpeedUp() && other.mSpeedUp.IsInSpeedUp())
                     {
                         other.Kill();
-                        mSword.Die(other.mName);
-                        // mSword has just died, so the rest of its pairs are skipped.
+                        sword.Die(other.mName);
+                        // The sword has just died, so the rest of its pairs are skipped.
                         break;
                     }
                     else
                     {
-                        Vector2 pos = mSword.GetLocalPosition();
+                        Vector2 pos = sword.GetLocalPosition();
                         // Plays the sound only on screen and only if this pair was not already
                         // bumping on the last check.
-                        if (Singleton<CombatMgr>.instance.mScene.IsInViewPort(pos) && mLastCollideDict[mSword].IndexOf(other) == -1)
+                        if (Singleton<CombatMgr>.instance.mScene.IsInViewPort(pos) && mLastCollideDict[sword].IndexOf(other) == -1)
                         {
-                            mSword.PlayCollisionAudio();
+                            sword.PlayCollisionAudio();
                         }
 
-                        if(mLastCollideDict[mSword].IndexOf(other) == -1)
+                        if(mLastCollideDict[sword].IndexOf(other) == -1)
                         {
-                            mLastCollideDict[mSword].Add(other);
+                            mLastCollideDict[sword].Add(other);
                         }
                     }
                 }
@@ -315,9 +315,9 @@ public class CombatMgr : Singleton<CombatMgr>, IDrivedAction
                 {
                     // Once the pair separates its entry is removed, so the next contact plays the
                     // sound again.
-                    if(mLastCollideDict[mSword].IndexOf(other) != -1)
+                    if(mLastCollideDict[sword].IndexOf(other) != -1)
                     {
-                        mLastCollideDict[mSword].Remove(other);
+                        mLastCollideDict[sword].Remove(other);
                     }
                 }
             }
@@ -341,18 +341,18 @@ public class CombatMgr : Singleton<CombatMgr>, IDrivedAction
             List<EnergySpawn> energySpawns = mScene.mEnergySpawns;
             for(int j = 0; j < energySpawns.Count; ++j)
             {
-                EnergySpawn mEnergySpawn = energySpawns[j];
-                float dist = Vector3.Distance(actor.GetLocalPosition(), mEnergySpawn.transform.localPosition);
+                EnergySpawn energySpawn = energySpawns[j];
+                float dist = Vector3.Distance(actor.GetLocalPosition(), energySpawn.transform.localPosition);
                 // Example: a 6 by 8 spawn has a diagonal of 10, so the sword is tested when its
                 // centre lies within 5 plus its outer radius of the spawn's centre.
-                float maxDist = Mathf.Sqrt(mEnergySpawn.mWidth * mEnergySpawn.mWidth + mEnergySpawn.mHeight * mEnergySpawn.mHeight);
+                float maxDist = Mathf.Sqrt(energySpawn.mWidth * energySpawn.mWidth + energySpawn.mHeight * energySpawn.mHeight);
                 float radius = maxDist / 2.0f + actor.GetOuterRadius();
                 if(dist > radius)
                 {
                     continue;
                 }
 
-                PickUpInSpawn(actor, mEnergySpawn);
+                PickUpInSpawn(actor, energySpawn);
             }
 
             //物品掉落处理
@@ -391,13 +391,13 @@ public class CombatMgr : Singleton<CombatMgr>, IDrivedAction
     {
         for (int i = 0, count = spawn.transform.childCount; i < count; ++i)
         {
-            GameObject mPickUpObj = spawn.transform.GetChild(i).gameObject;
-            EnergyGameObject energyGO = mPickUpObj.GetComponent<EnergyGameObject>();
+            GameObject pickUpObj = spawn.transform.GetChild(i).gameObject;
+            EnergyGameObject energyGO = pickUpObj.GetComponent<EnergyGameObject>();
             if (energyGO.IsPicked || !energyGO.CanPick)
             {
                 continue;
             }
-            BoxCollider2D bc = mPickUpObj.GetComponent<BoxCollider2D>();
+            BoxCollider2D bc = pickUpObj.GetComponent<BoxCollider2D>();
             if(actor.IsTouchingWith(bc) || actor.IsTouchingOuter(bc))
             {
                 energyGO.PickUp(actor);

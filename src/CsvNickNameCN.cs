@@ -33,15 +33,15 @@ public class CsvNickNameCN : CsvFile
 
     public static List<string> Shuffle(List<string> list)
     {
-        int rseed = DateTime.Now.ToString().GetHashCode();
-        System.Random rms = new System.Random(rseed);
+        int seed = DateTime.Now.ToString().GetHashCode();
+        System.Random random = new System.Random(seed);
 
         int length = list.Count;
         for (int i = 0; i < length; i++)
         {
-            int rindx = rms.Next(0, length);
-            string temp = list[rindx];
-            list[rindx] = list[i];
+            int randomIndex = random.Next(0, length);
+            string temp = list[randomIndex];
+            list[randomIndex] = list[i];
             list[i] = temp;
         }
         return list;

@@ -70,13 +70,13 @@ public static class GameRoot
             LocalPrefab.SetString(LocalPrefab.Key.Name, name);
             LocalPrefab.SetInt(LocalPrefab.Key.ShopRank, 0);
             LocalPrefab.SetInt(LocalPrefab.Key.LastBuyTime, 0);
-            var powerAvaPackages = CsvPackage.GetRankPackage(ShopRankType.Normal);
+            var avaPackages = CsvPackage.GetRankPackage(ShopRankType.Normal);
             int avaPackageId = 0;
             int avaTimeLimit = 100;
-            if (powerAvaPackages != null)
+            if (avaPackages != null)
             {
-                avaPackageId = powerAvaPackages[0].id;
-                avaTimeLimit = powerAvaPackages[0].time_limit;
+                avaPackageId = avaPackages[0].id;
+                avaTimeLimit = avaPackages[0].time_limit;
             }
             LocalPrefab.SetInt(LocalPrefab.Key.ShopPackageId, avaPackageId);
             var refreshTime = System.DateTime.Now.AddSeconds(avaTimeLimit);

@@ -21,13 +21,13 @@ public class ImgNumCtrl : MonoBehaviour
         int index = 0;
         do
         {
-            int bit = num % 10;
+            int digit = num % 10;
             num = num / 10;
             Sprite sp;
             if (mNumType == NumType.White)
-                sp = ResourceMgr.LoadKillNum(bit.ToString());
+                sp = ResourceMgr.LoadKillNum(digit.ToString());
             else
-                sp = ResourceMgr.LoadCountDownNum(bit.ToString());
+                sp = ResourceMgr.LoadCountDownNum(digit.ToString());
             mImgNums[index].gameObject.SetActive(true);
             mImgNums[index].sprite = sp;
             index++;

@@ -24,8 +24,8 @@ public class MovePosition : MonoBehaviour
         timer += Time.deltaTime;
         if (timer < time)
         {
-            float deltaTime = timer / time;
-            Vector3 pos = Vector3.Lerp(startPosition, endPosition, deltaTime);
+            float progress = timer / time;
+            Vector3 pos = Vector3.Lerp(startPosition, endPosition, progress);
             transform.position = pos;
         }
         else if (transform != null)

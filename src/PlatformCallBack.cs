@@ -115,12 +115,12 @@ public class PlatformCallBack : MonoBehaviour
 
         // 判断购买次数是否发生变化
         int newShopRank = Singleton<ME>.instance.mItemShopRank.Val;
-        ShopRankType curShopRank = Game.ToShopRankType(shopRank);
-        ShopRankType newShop = Game.ToShopRankType(newShopRank);
-        if (curShopRank != newShop)
+        ShopRankType curShopRankType = Game.ToShopRankType(shopRank);
+        ShopRankType newShopRankType = Game.ToShopRankType(newShopRank);
+        if (curShopRankType != newShopRankType)
         {
             // 购买次数发生变化
-            List<CsvPackage> newPackagesList = CsvPackage.GetRankPackage(newShop);
+            List<CsvPackage> newPackagesList = CsvPackage.GetRankPackage(newShopRankType);
             int timeLimit = 100;
             if (newPackagesList == null)
             {
@@ -149,7 +149,7 @@ public class PlatformCallBack : MonoBehaviour
             // 并且购买的是礼包，需要刷新限时数据
             // 礼包的限时一直按照次数规则刷新
             int timeLimit = 100;
-            List<CsvPackage> newPackagesList = CsvPackage.GetRankPackage(newShop);
+            List<CsvPackage> newPackagesList = CsvPackage.GetRankPackage(newShopRankType);
             if (newPackagesList == null)
             {
                 LogMgr.Log(ClientLogType.Error, "list is null");

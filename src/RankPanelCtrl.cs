@@ -50,8 +50,8 @@ public class RankPanelCtrl : MonoBehaviour
                     break;
                 }
             }
-            CsvBattleActor csv2 = CsvBattleActor.GetCsvData(mine.mPlayerId);
-            mMyRank.SetVal(mineRank, mine.mName, mine.mScore, csv2.rank_color);
+            CsvBattleActor mineCsv = CsvBattleActor.GetCsvData(mine.mPlayerId);
+            mMyRank.SetVal(mineRank, mine.mName, mine.mScore, mineCsv.rank_color);
 
             //设置视野数量
             mTxtViewNum.text = Singleton<LanguageMgr>.instance.GetLanguage(19) + Singleton<CombatMgr>.instance.mActorSwords.Count.ToString();

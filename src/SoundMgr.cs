@@ -19,14 +19,14 @@ public class SoundMgr : Singleton<SoundMgr> {
 	private float MAX_VALUE = 0.94f;
 
 	public void Init() {
-		GameObject go1 = new GameObject("go_music");
-		GameObject.DontDestroyOnLoad(go1);
-		mMusicSource = go1.AddComponent<AudioSource>();
+		GameObject goMusic = new GameObject("go_music");
+		GameObject.DontDestroyOnLoad(goMusic);
+		mMusicSource = goMusic.AddComponent<AudioSource>();
 		
-		GameObject go2 = new GameObject("go_audio");
-		GameObject.DontDestroyOnLoad(go2);
-		mAudioSource = go2.AddComponent<AudioSource>();
-		go2.AddComponent<AudioListener>();
+		GameObject goAudio = new GameObject("go_audio");
+		GameObject.DontDestroyOnLoad(goAudio);
+		mAudioSource = goAudio.AddComponent<AudioSource>();
+		goAudio.AddComponent<AudioListener>();
 		
 		mMusicSource.playOnAwake = false;
 		mAudioSource.playOnAwake = false;

@@ -40,7 +40,7 @@ public class BattlePlayerInfoCtrl : MonoBehaviour
             if ((DateTime.Now - mLastShowTime).TotalMilliseconds > 400)
             {
                 GameObject prefab = ResourceMgr.LoadWndMisc("txt_level_up");
-                GameObject go = GameObject.Instantiate(prefab) as GameObject;
+                GameObject go = GameObject.Instantiate(prefab);
                 go.transform.SetParent(transform, false);
                 go.GetComponent<LevelUpTipsCtrl>().StartShow(tips);
                 go.transform.SetAsLastSibling();
@@ -66,7 +66,7 @@ public class BattlePlayerInfoCtrl : MonoBehaviour
                 string tips = mList[0];
                 mList.RemoveAt(0);
                 GameObject prefab = ResourceMgr.LoadWndMisc("txt_level_up");
-                GameObject go = GameObject.Instantiate(prefab) as GameObject;
+                GameObject go = GameObject.Instantiate(prefab);
                 go.transform.SetParent(transform, false);
                 go.GetComponent<LevelUpTipsCtrl>().StartShow(tips);
                 go.transform.SetAsLastSibling();

@@ -14,7 +14,7 @@ public class CameraFollow : MonoBehaviour
         mPlayer = Singleton<CombatMgr>.instance.mActorSword;
         if (mPlayer != null && mCacheTrans != null && mPlayer.IsAlive)
         {
-            Vector3 temp = (Vector3)mPlayer.GetWorldPosition();
+            Vector3 temp = mPlayer.GetWorldPosition();
             temp.z = mCacheTrans.position.z;
             mCacheTrans.position = temp;
             temp.z = 0;

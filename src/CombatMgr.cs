@@ -129,7 +129,7 @@ public class CombatMgr : Singleton<CombatMgr>, IDrivedAction
         if (csvScene != null)
         {
             GameObject prefab = ResourceMgr.LoadSceneTile(csvScene.ground_name);
-            GameObject sceneObj = GameObject.Instantiate(prefab) as GameObject;
+            GameObject sceneObj = GameObject.Instantiate(prefab);
             sceneObj.name = csvScene.ground_name;
             sceneObj.transform.position = Vector3.zero;                                                                                                                                                                                         
             // mScene must be set before the actor loop, because CreateActor places non-player
@@ -462,15 +462,14 @@ public class CombatMgr : Singleton<CombatMgr>, IDrivedAction
         // The is_me actor uses the selected skin's prefab, others the prefab in their own row. The
         // is_me sword becomes mActorSword and is not moved here; others are named and put at a
         // random point. mOnAddSword fires before tactics start.
-        CsvBattleActor bs = csvBattleActor;
-        string prefabName = bs.prefab_name;
-        if (bs.is_me)
+        string prefabName = csvBattleActor.prefab_name;
+        if (csvBattleActor.is_me)
         {
             prefabName = mSelectSkin.prefab_name;
         }
-        ActorSword actorSword = new ActorSword(bs, prefabName);
-        actorSword.mTeamId = bs.team_id;
-        if (bs.is_me)
+        ActorSword actorSword = new ActorSword(csvBattleActor, prefabName);
+        actorSword.mTeamId = csvBattleActor.team_id;
+        if (csvBattleActor.is_me)
         {
             mActorSword = actorSword;
             mActorSword.SetName(mMyName);
@@ -487,7 +486,7 @@ public class CombatMgr : Singleton<CombatMgr>, IDrivedAction
             mOnAddSword(actorSword);
         }
 
-        if(!bs.is_me)
+        if(!csvBattleActor.is_me)
         {
             actorSword.StartTactics();
         }

@@ -76,7 +76,7 @@ public class EnergyGameObject : MonoBehaviour
             else
             {
                 Vector3 start = transform.position;
-                Vector3 target = (Vector3)mPicker.GetWorldPosition();
+                Vector3 target = mPicker.GetWorldPosition();
                 Vector3 result = Vector3.Lerp(start, target, mTimer / mTime);
                 transform.position = result;
             }

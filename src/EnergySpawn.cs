@@ -61,7 +61,7 @@ public class EnergySpawn : MonoBehaviour
         for (int i = 0; i < removeList.Count; i++)
         {
             var go = ResourceMgr.LoadScenePrefab("energy_small");
-            var newGo = GameObject.Instantiate(go) as GameObject;
+            var newGo = GameObject.Instantiate(go);
             float x = UnityEngine.Random.Range(-mWidth / 2, mWidth / 2);
             float y = UnityEngine.Random.Range(-mHeight / 2, mHeight / 2);
             newGo.transform.localPosition = new Vector3(x, y, 0);

@@ -73,7 +73,7 @@ public class LocalPrefab : IDrivedAction {
 		else {
 			// Trailing separators are trimmed so the last entry does not yield an empty piece; for
 			// example, "Name=Bob;InkNum=3;" splits into "Name=Bob" and "InkNum=3".
-			string content = csvUserRecord.player_prefab.TrimEnd(new char[] { ';' });;
+			string content = csvUserRecord.player_prefab.TrimEnd(new char[] { ';' });
 			if (!string.IsNullOrEmpty(content)) {
 				string[] split = content.Split(new char[] { ';' });
 				foreach(string s in split) {

@@ -34,8 +34,7 @@ public class ME : Singleton<ME>, IDrivedAction {
         set
         {
             mLastBuyTime = value;
-            int tmpSec = Game.ToSeconds(mLastBuyTime);
-            LocalPrefab.SetInt(LocalPrefab.Key.LastBuyTime, tmpSec);
+            LocalPrefab.SetInt(LocalPrefab.Key.LastBuyTime, Game.ToSeconds(mLastBuyTime));
         }
     }
 
@@ -45,8 +44,7 @@ public class ME : Singleton<ME>, IDrivedAction {
         set
         {
             mPackageRefreshTime = value;
-            int tmpSec = Game.ToSeconds(mPackageRefreshTime);
-            LocalPrefab.SetInt(LocalPrefab.Key.ShopPackageRefreshTime, tmpSec);
+            LocalPrefab.SetInt(LocalPrefab.Key.ShopPackageRefreshTime, Game.ToSeconds(mPackageRefreshTime));
         }
     }
 

@@ -14,8 +14,6 @@ public class RankPanelCtrl : MonoBehaviour
 
     private const float REFRESH_TIME = 0.02f;
 
-    static System.Comparison<RankPlayer> rm;
-
     void Update()
     {
         mTimer += Time.deltaTime;

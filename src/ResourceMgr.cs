@@ -114,7 +114,7 @@ public class ResourceMgr {
 				LogMgr.Log(ClientLogType.Error, "加载不到actor:{0}", name);
 				// Returning before Add leaves misses uncached, so a later call tries
 				// Resources.Load again.
-				return null;;
+				return null;
 			}
 			
 			mActorDict.Add(name, go);
@@ -129,7 +129,7 @@ public class ResourceMgr {
 			GameObject go = Resources.Load(path) as GameObject;
 			if (null == go) {
 				LogMgr.Log(ClientLogType.Error, "加载不到scene prefab:{0}", name);
-				return null;;
+				return null;
 			}
 			
 			mSceneDict.Add(name, go);
@@ -144,7 +144,7 @@ public class ResourceMgr {
 			GameObject go = Resources.Load(path) as GameObject;
 			if (null == go) {
 				LogMgr.Log(ClientLogType.Error, "加载不到scene tile:{0}", name);
-				return null;;
+				return null;
 			}
 			
 			mSceneTileDict.Add(name, go);

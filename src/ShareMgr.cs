@@ -15,8 +15,7 @@ public class ShareMgr : Singleton<ShareMgr> {
 
     public string ShareIconPath {
         get {
-            string shareIconPath = Path.Combine(CACHE_PATH, SHARE_ICON + ".png");
-            return shareIconPath;
+            return Path.Combine(CACHE_PATH, SHARE_ICON + ".png");
         }
     }
 

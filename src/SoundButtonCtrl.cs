@@ -17,7 +17,7 @@ public class SoundButtonCtrl : MonoBehaviour
         int soundLevel = Singleton<ME>.instance.mItemSoundLevel.Val;
         soundLevel = (soundLevel + 1) % mSounds.Length;
         mImgSound.sprite = mSounds[soundLevel];
-        Singleton<SoundMgr>.instance.AudioVolume = (float)soundLevel / (float)mSounds.Length;
+        Singleton<SoundMgr>.instance.AudioVolume = (float)soundLevel / mSounds.Length;
         Singleton<ME>.instance.mItemSoundLevel.Val = soundLevel;
     }
 }

@@ -66,8 +66,7 @@ public class TacticsEscape : Tactics
         // With no enemies left, the sword keeps moving along its facing direction.
         if(enemys.Count == 0)
         {
-            Vector2 forward = mActor.GetFaceDiretion().normalized;
-            return forward;
+            return mActor.GetFaceDiretion().normalized;
         }
 
         // Example: with this sword at (0,0) and the nearest enemy at (3,4), the flee direction is

@@ -71,8 +71,7 @@ public class Wander
             return;
         }
 
-        Vector2 unitCircle = Random.insideUnitCircle;
-        Vector2 dir = unitCircle.normalized;
+        Vector2 dir = Random.insideUnitCircle.normalized;
         TacticsWander wander = new TacticsWander(dir, actorSword);
         actorSword.mCurTactics = wander;
     }

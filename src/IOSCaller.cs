@@ -74,10 +74,10 @@ public class IOSCaller : Singleton<IOSCaller>
         LogMgr.Log(ClientLogType.Trace, "GameCenter=== 开始认证");
 		mSuccAction = succAction;
 		List<string> label = new List<string>{
-			Singleton<LanguageMgr>.instance.GetLanguage(58),
-			Singleton<LanguageMgr>.instance.GetLanguage(59),
-			Singleton<LanguageMgr>.instance.GetLanguage(60),
-			Singleton<LanguageMgr>.instance.GetLanguage(61)
+			Singleton<LanguageMgr>.instance.GetLanguage(LangKey.NetConnecting1),
+			Singleton<LanguageMgr>.instance.GetLanguage(LangKey.NetConnecting2),
+			Singleton<LanguageMgr>.instance.GetLanguage(LangKey.NetConnecting3),
+			Singleton<LanguageMgr>.instance.GetLanguage(LangKey.NetConnecting4)
 		};
 		NetConnectingBiz biz = new NetConnectingBiz(label);
 		UIWindowMgr.OpenWnd<NetConnectingWnd>(biz);

@@ -28,7 +28,7 @@ public class SettingWnd : WindowBase
         mImgHandle.sprite = mSpHandle[Singleton<ME>.instance.mItemHandleType.Val];
         mCNCtrl.SetAlpha(1);
         mENCtrl.SetAlpha(1);
-        if (Singleton<ME>.instance.mItemLanguage.Val == 0)
+        if (Singleton<ME>.instance.mItemLanguage.Val == (int)LanguageMgr.Language.Chinese)
         {
             mENCtrl.SetAlpha(0.4f);
         }
@@ -60,23 +60,23 @@ public class SettingWnd : WindowBase
     {
         Singleton<SoundMgr>.instance.PlayAudio("btn_click");
 
-        Singleton<ME>.instance.mItemLanguage.Val = 0;
+        Singleton<ME>.instance.mItemLanguage.Val = (int)LanguageMgr.Language.Chinese;
     }
 
     public void OnBtn_English()
     {
         Singleton<SoundMgr>.instance.PlayAudio("btn_click");
 
-        Singleton<ME>.instance.mItemLanguage.Val = 1;
+        Singleton<ME>.instance.mItemLanguage.Val = (int)LanguageMgr.Language.English;
     }
 
     private void OnChange_Language(int oldVal, int newVal)
     {
         // Both buttons are reset to full alpha first, so only the unselected language ends up
-        // dimmed to 0.4. A value of 0 dims English, and any other value dims Chinese.
+        // dimmed to 0.4. Chinese dims English, and any other value dims Chinese.
         mCNCtrl.SetAlpha(1);
         mENCtrl.SetAlpha(1);
-        if (newVal == 0)
+        if (newVal == (int)LanguageMgr.Language.Chinese)
         {
             mENCtrl.SetAlpha(0.4f);
         }

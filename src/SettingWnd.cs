@@ -73,7 +73,7 @@ public class SettingWnd : WindowBase
     private void OnChange_Language(int oldVal, int newVal)
     {
         // Both buttons are reset to full alpha first, so only the unselected language ends up
-        // dimmed to 0.4. Chinese dims English, and any other value dims Chinese.
+        // dimmed to 0.4. Chinese dims the English button, and any other value dims the Chinese one.
         mCNCtrl.SetAlpha(1);
         mENCtrl.SetAlpha(1);
         if (newVal == (int)LanguageMgr.Language.Chinese)
